@@ -249,14 +249,6 @@ namespace WPFExcelReport
         public AB05AV95NData(OracleConnection _OracleDB, ObvezoReptServBLClient _proxy)
             : base(_OracleDB, _proxy, "        ") { }
 
-
-        ~AB05AV95NData()
-        {
-            if (OracleDB != null)
-            {
-                OracleDB.Close();
-            }
-        }
         #region GetABPOS
         public DataSet GetABPOS(DataRow dwABPOS)
         {
@@ -416,7 +408,7 @@ namespace WPFExcelReport
             exAgent.Open(fileName);
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
-            string sysDate = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string sysDate = DateTime.Now.ToString("yyyyMMdd");
 
             sheetName = @"Planning\后整理\后整理订单状态" + sysDate + ".xls";
             sheetName2 = DateTime.Now.ToShortTimeString().Replace(":", "");

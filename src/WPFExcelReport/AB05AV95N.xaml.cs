@@ -115,7 +115,7 @@ namespace WPFExcelReport
                 dwUIABPOS["ABPAUFLFD"] = "";
                 if (ABPAUFLFD.Trim().Length > 0)
                 {
-                    dwUIABPOS["ABPAUFLFD"] = m_Data.Right("000000" + ABPAUFLFD, 6); ;
+                    dwUIABPOS["ABPAUFLFD"] = m_Data.Right("000000" + ABPAUFLFD, 6);
                 }
                 dwUIABPOS["ABPAUFPOS"] = "";
                 if (ABPAUFPOS.Trim().Length > 0)
@@ -255,7 +255,6 @@ namespace WPFExcelReport
             DataSet childResult = new DataSet();
             DataSet result = new DataSet();
             DataTable dt = null;
-            OracleDataAdapter oda;
 
             try
             {
@@ -397,7 +396,6 @@ namespace WPFExcelReport
         /// <param name="fileType">Type of the file.</param>
         public void WriteExcelReport(string fileType)
         {
-            Queue echartsQ = new Queue();
             string sheetName = "";
             string sheetName2 = "";
             string templateType = "AB05AV95N";

@@ -46,8 +46,4 @@ namespace System.Data.OracleClient
         public string ParameterName { get; set; }
         public object Value { get; set; }
     }
-
-    public class OracleDataAdapter
-    {
-    }
 }

@@ -122,10 +122,10 @@ namespace WPFExcelReport
                 {
                     dwUIABPOS["ABPAUFPOS"] = m_Data.Right("000" + ABPAUFPOS, 3);
                 }
-                dwUIABPOS["ARTICLE"] = txtArticle.Text.ToString().Trim(); 
+                dwUIABPOS["ARTICLE"] = txtArticle.Text.Trim(); 
                     
-                string startdate = this.gsendstartdate.Text.ToString().Trim();
-                string enddate = this.gsendenddate.Text.ToString().Trim();
+                string startdate = this.gsendstartdate.Text.Trim();
+                string enddate = this.gsendenddate.Text.Trim();
                 if(startdate =="")
                     startdate = "0";
                 if(enddate =="")

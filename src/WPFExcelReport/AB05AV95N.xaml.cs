@@ -293,12 +293,12 @@ namespace WPFExcelReport
 
                     String strfield = "";
                     String strResult = "";
-                    String enterprise = "";
+                    String status = "";
 
                     foreach (DataRow dr in dt.Rows)
                     {
-                        enterprise = dr["STATUS"].ToString().Trim();
-                        if (enterprise == "J")
+                        status = dr["STATUS"].ToString().Trim();
+                        if (status == "J")
                         {
                             dr["STATUS"] = "完成";
                         }
@@ -363,7 +363,7 @@ namespace WPFExcelReport
         }
 
 
-        public void FillInExcelData(ArrayList columns, DataSet setSoruce, int xStart = 2, int yStart = 1)
+        public void FillInExcelData(ArrayList columns, DataSet setSource, int xStart = 2, int yStart = 1)
         {
             try
             {
@@ -371,7 +371,7 @@ namespace WPFExcelReport
                 xEnd = xStart;
                 yEnd = yStart;
 
-                DataTable dt = setSoruce.Tables["ABPOS"];
+                DataTable dt = setSource.Tables["ABPOS"];
                 foreach (DataRow dr in dt.Rows)
                 {
                     yEnd = yStart;
@@ -396,8 +396,8 @@ namespace WPFExcelReport
         /// <param name="fileType">Type of the file.</param>
         public void WriteExcelReport(string fileType)
         {
+            string reportFile = "";
             string sheetName = "";
-            string sheetName2 = "";
             string templateType = "AB05AV95N";
 
             strExcelFile = "ZENVAREL\\ZENVARELPlanningReport.xls";
@@ -408,9 +408,9 @@ namespace WPFExcelReport
             exAgent.strExcelFile = strExcelFile;
             string sysDate = DateTime.Now.ToString("yyyyMMdd");
 
-            sheetName = @"Planning\后整理\后整理订单状态" + sysDate + ".xls";
-            sheetName2 = DateTime.Now.ToShortTimeString().Replace(":", "");
-            exAgent.CreateNewSheet(sheetName, templateType, sheetName2, "", "");
+            reportFile = @"Planning\后整理\后整理订单状态" + sysDate + ".xls";
+            sheetName = DateTime.Now.ToShortTimeString().Replace(":", "");
+            exAgent.CreateNewSheet(reportFile, templateType, sheetName, "", "");
 
             //输出到Excel中
             FillInExcelData(columns, dsSource,3,1);

@@ -19,10 +19,6 @@ namespace System.Data.OracleClient
         {
             return new OracleCommand();
         }
-
-        public void Close()
-        {
-        }
     }
 
     public class OracleCommand
